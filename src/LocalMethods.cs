@@ -86,7 +86,7 @@ namespace QuaviVex
             var status = ResultStatusEnum.Ok;
             try
             {
-                ShareMemory.ReadNew();
+                result = ShareMemory.ReadNew();
             }
             catch (Exception e)
             {
