@@ -9,10 +9,10 @@ namespace QuaviVex
         public static bool EncryptFile(string sourceFile, string desFile, string key)
         {
             using var aes = Create(key);
+            using var input = File.OpenRead(sourceFile);
             using var output = File.Create(desFile);
             output.Write(aes.IV);
             using var crypto = new CryptoStream(output, aes.CreateEncryptor(), CryptoStreamMode.Write);
-            using var input = File.OpenRead(sourceFile);
             input.CopyTo(crypto);
             return true;
         }

@@ -27,6 +27,9 @@ public class LocalMethodsTests
         foreach (var wrongKey in new[] { "fedcba9876543210", "0000000000000000", "abcdefabcdefabcd" })
             statuses.Add((int)Answer(await methods.AES_DecryptFile(new { sourceFile = encrypted, desFile = decrypted, key = wrongKey }), "status"));
         Assert.Contains(Exception, statuses);
+
+        await methods.AES_EncryptFile(new { sourceFile = plain, desFile = plain, key });
+        Assert.Equal("a secret longer than one block", File.ReadAllText(plain));
     }
 
     [Fact]
