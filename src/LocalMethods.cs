@@ -96,7 +96,7 @@ namespace QuaviVex
             return JsonConvert.SerializeObject(new Result(result, (int)status, message));
         }
 
-        private object Execute(Func<object, object> func, object info, bool shouldWarp = true)
+        private object Execute(Func<object, object> func, object info, bool shouldWrap = true)
         {
             object result = null;
             string message = string.Empty;
@@ -118,7 +118,7 @@ namespace QuaviVex
                 message = e.Message;
             }
             //不修改的话，js这边直接返回字符串会被双引号包起来。
-            if (!shouldWarp)
+            if (!shouldWrap)
             {
                 // Unwrapped calls return the raw value, so on failure the host gets null with no
                 // status or message.
